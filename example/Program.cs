@@ -11,6 +11,8 @@ using UnityEngine.UI;
 
 public static class Program
 {
+    static readonly Vector3 spawnMin = new Vector3(-25, 2, 2), spawnMax = new Vector3(33, 2, 37);
+
     public static void Main()
     {
         Start();
@@ -51,10 +53,11 @@ public static class Program
                 Engine.Wait(float.Parse(arg, CultureInfo.InvariantCulture));
                 break;
             case "press":
-                var button = Engine.objects.Where(g => g.activeSelf).SelectMany(g => g.GetComponents<MonoBehaviour>())
-                    .FirstOrDefault(c => c.GetType().GetMethod(arg, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) != null);
-                if (button == null) Console.WriteLine($"no button calls {arg} here");
-                else Engine.Frame(() => button.GetType().GetMethod(arg).Invoke(button, null));
+                var (script, method) = Engine.objects.Where(g => g.activeSelf).SelectMany(g => g.GetComponents<MonoBehaviour>())
+                    .Select(c => (c, c.GetType().GetMethod(arg, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)))
+                    .FirstOrDefault(b => b.Item2 != null);
+                if (method == null) Console.WriteLine($"no button calls {arg} here");
+                else Engine.Frame(() => method.Invoke(script, null));
                 break;
             case "type":
                 GameObject.Find("Name").GetComponent<Text>().text = arg;
@@ -110,8 +113,7 @@ public static class Program
         var s = g.AddComponent<CollectibleShieldScript>();
         s.shieldObj = g;
         s.col = Box(g, 1, 1, 1);
-        s.min = new Vector3(-25, 2, 2);
-        s.max = new Vector3(33, 2, 37);
+        (s.min, s.max) = (spawnMin, spawnMax);
         return g;
     }
 
@@ -144,8 +146,7 @@ public static class Program
         ps.camera = Obj("Camera", 0, 50, 0).AddComponent<Camera>();
         ps.agent = player.AddComponent<NavMeshAgent>();
         ps.steps = Source(player, "Steps");
-        ps.min = new Vector3(-25, 2, 2);
-        ps.max = new Vector3(33, 2, 37);
+        (ps.min, ps.max) = (spawnMin, spawnMax);
         ps.shield = Engine.Prefab(Pickup("Shield", 0, 0));
         ps.gem = Engine.Prefab(Pickup("Gem", 0, 0));
         ps.health = Engine.Prefab(Pickup("Health", 0, 0));

@@ -35,7 +35,7 @@ public class GameTests : IDisposable
     static GameObject Shown(string name) => GameObject.Find(name);
     static string Texts(string name) => string.Join(" ", Shown(name).GetComponents<Text>().Select(t => t.text));
     static string Material(string name) => Shown(name).GetComponent<SkinnedMeshRenderer>().sharedMaterial.name;
-    string[] Played => speaker.ToString().Split(Environment.NewLine);
+    string[] Played => speaker.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
 
     static void InSpawnArea(Vector3 p)
     {
@@ -104,7 +104,7 @@ public class GameTests : IDisposable
         Do("press SGame", click, "wait 1");
         Assert.Equal(1f, typeof(PlayerController).GetField(counter).GetValue(Player));
         Assert.Equal(points, Player.score);
-        Assert.Equal(sound, Played.Last(s => s != ""));
+        Assert.Equal(sound, Played.Last());
         var copies = Engine.objects.Where(g => g.tag == tag).Select(g => g.transform.position).ToList();
         if (tag == "Health") Assert.Equal(new Vector3(1, -2, 1), Assert.Single(copies));
         else if (tag == "Scroll") Assert.Empty(copies);
@@ -217,7 +217,7 @@ public class GameTests : IDisposable
         Assert.False(music.isPlaying);
         Do("press plays", "press click", "press release", "press hover");
         Assert.True(music.isPlaying);
-        Assert.Equal(new[] { "Music", "Click", "Release", "Hover" }, Played.Where(s => s != "").TakeLast(4));
+        Assert.Equal(new[] { "Music", "Click", "Release", "Hover" }, Played.TakeLast(4));
     }
 
     [Fact]
@@ -273,7 +273,7 @@ public class GameTests : IDisposable
         Assert.Equal(audio.sounds.Length, audio.sounds.Select(s => s.source).Distinct().Count());
         Assert.All(audio.sounds, s => Assert.Equal((s.clip, s.volume, s.pitch), (s.source.clip, s.source.volume, s.source.pitch)));
         audio.Play("Gem");
-        Assert.Equal("Gem", Played.Last(s => s != ""));
+        Assert.Equal("Gem", Played.Last());
         Assert.Throws<NullReferenceException>(() => audio.Play("Nope"));
     }
 }

@@ -28,7 +28,7 @@ namespace UnityEngine
             return g;
         }
 
-        public static void Awake()
+        internal static void Awake()
         {
             foreach (var c in Live().OfType<MonoBehaviour>())
                 if (awoken.Add(c)) Call(c, "Awake");
@@ -74,10 +74,15 @@ namespace UnityEngine
                     if (!a.Overlaps(b)) continue;
                     string method = touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
                     now.Add((a, b));
-                    foreach (var s in a.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(s, method, b);
-                    foreach (var s in b.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(s, method, a);
+                    Send(a, method, b);
+                    Send(b, method, a);
                 }
             touching = now;
+        }
+
+        static void Send(Collider to, string method, Collider other)
+        {
+            foreach (var s in to.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(s, method, other);
         }
 
         // The screen's stand-in: each active object, one line each, with what it shows.

@@ -81,17 +81,27 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         public static string file = "PlayerPrefs.txt";
+        static string loaded;
+        static Dictionary<string, string> all;
 
-        static Dictionary<string, string> Load() => File.Exists(file)
-            ? File.ReadLines(file).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1])
-            : new Dictionary<string, string>();
+        // Read once per file; the scripts ask for a key every frame after game over.
+        static Dictionary<string, string> Load()
+        {
+            if (loaded != file)
+            {
+                all = File.Exists(file)
+                    ? File.ReadLines(file).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1])
+                    : new Dictionary<string, string>();
+                loaded = file;
+            }
+            return all;
+        }
 
         static string Get(string key) => Load().GetValueOrDefault(key);
 
         static void Set(string key, IConvertible value)
         {
-            var all = Load();
-            all[key] = value.ToString(CultureInfo.InvariantCulture);
+            Load()[key] = value.ToString(CultureInfo.InvariantCulture);
             File.WriteAllLines(file, all.Select(p => p.Key + "=" + p.Value));
         }
 

@@ -109,7 +109,7 @@ namespace UnityEngine
             copy.components.Clear();
             foreach (var c in original.components)
             {
-                var k = (Component)((Object)c).MemberwiseClone();
+                var k = (Component)c.MemberwiseClone();
                 k.gameObject = copy;
                 map[c] = k;
                 copy.components.Add(k);

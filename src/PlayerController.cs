@@ -40,8 +40,6 @@ public class PlayerController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Vector3 min = new Vector3(-25, 2, 2);
-        Vector3 max = new Vector3(33, 2, 37);
         myAnim = GetComponent<Animator>();
         time = GameObject.Find("Time");
         multiplier = 1;
